@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component: attaching it adds no behaviour.
+/// </summary>
+public class BulletColliton : MonoBehaviour {
+
+    public BulletColliton()
+    {
+    }
+}
