@@ -173,9 +173,18 @@ public class AdmobController : MonoBehaviour
     //Show Banner
     public void ShowBanner()
     {
+        // Stays null until Start has requested a banner.
+        if (_bannerView != null)
+        {
+            _bannerView.Show();
+        }
     }
     public void HideBanner()
     {
+        if (_bannerView != null)
+        {
+            _bannerView.Hide();
+        }
     }
 
     public bool IsInterstitialLoaded()

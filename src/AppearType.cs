@@ -1,0 +1,6 @@
+public enum AppearType
+{
+    None,
+    ZoomOut,
+    MoveDown
+}

@@ -1,0 +1,7 @@
+public enum MoveDirection
+{
+    Up,
+    Down,
+    Right,
+    Left
+}
