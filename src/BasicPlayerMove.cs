@@ -166,7 +166,7 @@ public class BasicPlayerMove : MonoBehaviour
 		GenDrawRaycast(new Vector2(offset.x, -offset.y / 2), MoveDirection.Right, MoveDirection.Down, new Vector2(0.001f, CellSize / 2));
 
 		GenDrawRaycast(new Vector2(-offset.x / 2, -offset.y), MoveDirection.Down, MoveDirection.Left, new Vector2(CellSize / 2, 0.001f));
-		GenDrawRaycast(new Vector2(-offset.x, -offset.y / 3), MoveDirection.Left, MoveDirection.Down, new Vector2(0.001f, CellSize / 2));
+		GenDrawRaycast(new Vector2(-offset.x, -offset.y / 2), MoveDirection.Left, MoveDirection.Down, new Vector2(0.001f, CellSize / 2));
 
     }
 

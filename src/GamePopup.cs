@@ -136,7 +136,7 @@ public class GamePopup : MonoBehaviour
 
 	void Gameover()
 	{
-
+		Player.Instance.SetGameover();
 	}
 
 	void ContinueGame()
@@ -147,7 +147,7 @@ public class GamePopup : MonoBehaviour
 
 	public void OnButtonCancelClick()
 	{
-		// Declining the revive shows the game-over popup, which also checks the high score.
-		ShowGameover();
+		// Declining the revive ends the game the way a loss does.
+		Gameover();
 	}
 }

@@ -175,6 +175,7 @@ public class ManagerController : MonoBehaviour {
     }
     public void PlayGame()
     {
+        RunGame();
         // Set before loading so pause is blocked for the whole map build and door animation.
         IsDoorOpening = true;
         GroupBackground.SetActive(true);
@@ -630,8 +631,7 @@ public List<int> arr = new List<int>{23,24,9,10};
 
     public void ChangeSoundImg()
     {
-        // OnSound of 0, including when never set, means sound is on.
-        if (PlayerPrefs.GetInt("OnSound") == 0)
+        if (SoundController.Intance.OnSound)
         {
             ButtonSound.GetComponent<Image>().sprite = SoundOn;
 
@@ -644,19 +644,18 @@ public List<int> arr = new List<int>{23,24,9,10};
 
     public void ButtonSoundClick(Button button)
     {
-        // Toggle: 0 means on and 1 means off; the click sound plays after muting, the effect
-        // before unmuting.
-        if (PlayerPrefs.GetInt("OnSound") == 0)
+        // Toggle: the click sound plays after muting, the effect before unmuting.
+        if (SoundController.Intance.OnSound)
         {
             ButtonSound.GetComponent<Image>().sprite = SoundOff;
-            PlayerPrefs.SetInt("OnSound", 1);
+            SoundController.Intance.OnSound = false;
             SoundController.Intance.PlaySound(SoundController.Intance.ClickSound, 1f);
         }
         else
         {
             ButtonSound.GetComponent<Image>().sprite = SoundOn;
             SoundController.Intance.PlayerSoundEffect(10, 1f);
-            PlayerPrefs.SetInt("OnSound", 0);
+            SoundController.Intance.OnSound = true;
         }
     }
 

@@ -266,7 +266,7 @@ public class Player : BasicPlayerMove
 			this.JoytickDirection = MoveDirection.Right;
 			if (!this.Move(MoveDirection.Right))
 			{
-				if (this.BetweenValue(this._angle, -45f, -30f))
+				if (this.BetweenValue(this._angle, -45f, -20f))
 				{
 					this.Move(MoveDirection.Down);
 					return;

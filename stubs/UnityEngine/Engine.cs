@@ -34,7 +34,7 @@ namespace UnityEngine
 
         internal static void Register(Component component)
         {
-            if (component is MonoBehaviour behaviour)
+            if (component is MonoBehaviour behaviour && (FindMethod(behaviour.GetType(), "Update", 0) ?? FindMethod(behaviour.GetType(), "FixedUpdate", 0)) != null)
             {
                 Behaviours.Add(behaviour);
             }

@@ -163,7 +163,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool Awoken, Live, Started;
+        [NonSerialized] internal bool Awoken, Live, Started;
 
         public static void print(object message)
         {
@@ -405,7 +405,14 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return Components.OfType<T>().FirstOrDefault();
+            foreach (var component in Components)
+            {
+                if (component is T found)
+                {
+                    return found;
+                }
+            }
+            return default;
         }
 
         public Component GetComponent(Type type)
@@ -419,13 +426,17 @@ namespace UnityEngine
     /// </summary>
     static class Serialization
     {
+        /// <summary>
+        /// A script's public and [SerializeField] fields; all of an engine component's own.
+        /// </summary>
         static IEnumerable<FieldInfo> Fields(Type type)
         {
-            for (; type != null && type != typeof(MonoBehaviour) && type != typeof(object); type = type.BaseType)
+            for (; type != null && type != typeof(Component) && type != typeof(object); type = type.BaseType)
             {
                 foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField))) && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute))
+                    if ((field.IsPublic || field.IsDefined(typeof(SerializeField)) || type.Assembly == typeof(Object).Assembly)
+                        && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute))
                         && !typeof(Delegate).IsAssignableFrom(field.FieldType))
                     {
                         yield return field;

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        internal int Id = Physics2D.NextId++;
+        [NonSerialized] internal int Id = Physics2D.NextId++;
 
         internal bool Live => enabled && gameObject.activeInHierarchy;
 
@@ -42,10 +42,10 @@ namespace UnityEngine
         {
             get
             {
-                var scale = transform.LossyScale;
-                var extent = Transform.Rotate(new Vector3(size.x * scale.x, size.y * scale.y), transform.WorldZ);
-                var other = Transform.Rotate(new Vector3(size.x * scale.x, -size.y * scale.y), transform.WorldZ);
-                return new Rect(transform.TransformPoint(offset),
+                transform.World(out var position, out var z, out var scale);
+                var extent = Transform.Rotate(new Vector3(size.x * scale.x, size.y * scale.y), z);
+                var other = Transform.Rotate(new Vector3(size.x * scale.x, -size.y * scale.y), z);
+                return new Rect(position + Transform.Rotate(Vector3.Scale(offset, scale), z),
                     new Vector2(Math.Max(Math.Abs(extent.x), Math.Abs(other.x)), Math.Max(Math.Abs(extent.y), Math.Abs(other.y))));
             }
         }
@@ -106,11 +106,12 @@ namespace UnityEngine
         /// </summary>
         internal static void Step(float deltaTime)
         {
-            foreach (var body in Colliders.Select(c => c.attachedRigidbody).Where(b => b != null && b.gameObject.activeInHierarchy).Distinct().ToList())
+            var bodies = Colliders.Where(c => c.Live).Select(c => (Collider: c, Body: c.attachedRigidbody)).ToList();
+            foreach (var body in bodies.Select(b => b.Body).Where(b => b != null).Distinct())
             {
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
             }
-            var live = Colliders.Where(c => c.Live).Select(c => (Collider: c, Body: c.attachedRigidbody, Box: c.Box)).ToList();
+            var live = bodies.Select(b => (b.Collider, b.Body, b.Collider.Box)).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             foreach (var a in live.Where(a => a.Body != null))
             {

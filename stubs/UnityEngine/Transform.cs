@@ -32,43 +32,65 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => _parent == null ? localPosition : _parent.TransformPoint(localPosition);
-            set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+            get
+            {
+                World(out var world, out _, out _);
+                return world;
+            }
+            set
+            {
+                if (_parent == null)
+                {
+                    localPosition = value;
+                    return;
+                }
+                _parent.World(out var origin, out var z, out var scale);
+                var v = Rotate(value - origin, -z);
+                localPosition = new Vector3(Divide(v.x, scale.x), Divide(v.y, scale.y), Divide(v.z, scale.z));
+            }
         }
 
         public Vector3 eulerAngles
         {
-            get => new Vector3(0, 0, Normalize(WorldZ));
-            set => localEulerAngles = new Vector3(value.x, value.y, value.z - (_parent == null ? 0 : _parent.WorldZ));
+            get
+            {
+                World(out _, out var z, out _);
+                z %= 360;
+                return new Vector3(0, 0, z < 0 ? z + 360 : z);
+            }
+            set
+            {
+                var parentZ = 0f;
+                _parent?.World(out _, out parentZ, out _);
+                localEulerAngles = new Vector3(value.x, value.y, value.z - parentZ);
+            }
         }
 
-        internal float WorldZ => localEulerAngles.z + (_parent == null ? 0 : _parent.WorldZ);
-
-        internal Vector3 LossyScale => _parent == null ? localScale : Vector3.Scale(localScale, _parent.LossyScale);
-
-        static float Normalize(float angle)
+        /// <summary>
+        /// World position, rotation about z and scale, in one walk up the hierarchy.
+        /// </summary>
+        internal void World(out Vector3 position, out float z, out Vector3 scale)
         {
-            angle %= 360;
-            return angle < 0 ? angle + 360 : angle;
+            position = localPosition;
+            z = localEulerAngles.z;
+            scale = localScale;
+            for (var t = _parent; t != null; t = t._parent)
+            {
+                position = t.localPosition + Rotate(Vector3.Scale(position, t.localScale), t.localEulerAngles.z);
+                z += t.localEulerAngles.z;
+                scale = Vector3.Scale(scale, t.localScale);
+            }
         }
 
         internal static Vector3 Rotate(Vector3 v, float degrees)
         {
+            if (degrees % 360 == 0)
+            {
+                return v;
+            }
             double radians = degrees * Math.PI / 180;
             float cos = (float)Math.Round(Math.Cos(radians), 6), sin = (float)Math.Round(Math.Sin(radians), 6);
             return new Vector3(v.x * cos - v.y * sin, v.x * sin + v.y * cos, v.z);
-        }
-
-        internal Vector3 TransformPoint(Vector3 local)
-        {
-            return position + Rotate(Vector3.Scale(local, LossyScale), WorldZ);
-        }
-
-        Vector3 InverseTransformPoint(Vector3 world)
-        {
-            var scale = LossyScale;
-            var v = Rotate(world - position, -WorldZ);
-            return new Vector3(Divide(v.x, scale.x), Divide(v.y, scale.y), Divide(v.z, scale.z));
         }
 
         static float Divide(float value, float by)
@@ -82,11 +104,11 @@ namespace UnityEngine
         public void SetParent(Transform newParent)
         {
             var world = position;
-            var z = WorldZ;
+            var angles = eulerAngles;
             bool wasActive = gameObject.activeInHierarchy;
             AttachParent(newParent);
             position = world;
-            eulerAngles = new Vector3(0, 0, z);
+            eulerAngles = angles;
             if (gameObject.activeInHierarchy != wasActive)
             {
                 GameObject.Propagate(gameObject);
