@@ -129,7 +129,7 @@ public static class Host
         var popup = ManagerController.Instance.GamePopup;
         var pages = UnityEngine.Object.FindObjectsOfType<PageBase>().Select(p => p.name);
         var texts = UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.text != "").Select(t => t.name + ": " + t.text);
-        var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Select(b => Caption(b) ?? b.name);
+        var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Select(b => (Caption(b) ?? b.name) + (b.GetComponent<Image>().sprite is Sprite art ? " [" + art.name + "]" : ""));
         var screen = "page: " + string.Join(", ", pages) + " | popup: " + (popup.gameObject.activeSelf ? popup.CurrentPopup.name : "none")
             + "\ntexts: " + string.Join(" | ", texts) + "\nbuttons: " + string.Join(", ", buttons);
         var manager = ManagerController.Instance;
