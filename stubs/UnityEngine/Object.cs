@@ -153,6 +153,10 @@ namespace UnityEngine
                     return;
                 }
                 _enabled = value;
+                if (this is Collider2D collider)
+                {
+                    collider.Interrupted = true;
+                }
                 if (this is MonoBehaviour behaviour)
                 {
                     behaviour.Refresh();
@@ -331,9 +335,13 @@ namespace UnityEngine
                 Activate(target);
                 return;
             }
-            foreach (var behaviour in target.Components.OfType<MonoBehaviour>().ToArray())
+            foreach (var component in target.Components.ToArray())
             {
-                behaviour.Refresh();
+                if (component is Collider2D collider)
+                {
+                    collider.Interrupted = true;
+                }
+                (component as MonoBehaviour)?.Refresh();
             }
             foreach (var child in target.transform.Children.ToArray())
             {

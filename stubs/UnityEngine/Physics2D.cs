@@ -10,6 +10,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         [NonSerialized] internal int Id = Physics2D.NextId++;
+        [NonSerialized] internal bool Interrupted;
 
         internal bool Live => enabled && gameObject.activeInHierarchy;
 
@@ -98,6 +99,7 @@ namespace UnityEngine
         {
             Colliders.Clear();
             Touching.Clear();
+            NextId = 0;
             Array.Clear(Ignored, 0, Ignored.Length);
         }
 
@@ -124,8 +126,9 @@ namespace UnityEngine
                     }
                 }
             }
-            var ended = Touching.Where(p => !now.Contains(p)).ToList();
-            var started = now.Where(p => !Touching.Contains(p)).ToList();
+            var ended = Touching.Where(p => !now.Contains(p) || p.Item1.Interrupted || p.Item2.Interrupted).ToList();
+            var started = now.Where(p => !Touching.Contains(p) || p.Item1.Interrupted || p.Item2.Interrupted).ToList();
+            Colliders.ForEach(c => c.Interrupted = false);
             Touching.Clear();
             Touching.UnionWith(now);
             foreach (var (a, b) in ended)
@@ -135,14 +138,8 @@ namespace UnityEngine
             }
             foreach (var (a, b) in started.OrderBy(p => p.Item1.Id).ThenBy(p => p.Item2.Id))
             {
-                if (a.Live && b.Live)
-                {
-                    Send(a, b, "OnTriggerEnter2D");
-                }
-                if (a.Live && b.Live)
-                {
-                    Send(b, a, "OnTriggerEnter2D");
-                }
+                Send(a, b, "OnTriggerEnter2D");
+                Send(b, a, "OnTriggerEnter2D");
             }
         }
 
