@@ -40,6 +40,7 @@ static class Play
         ManagerController.PlayerBullets.Clear();
         UnityEngine.Random.InitState(3);
         Scene.Build(testMenu);
+        Host.ReleaseJoystick();
         Host.Frame();
     }
 
