@@ -25,24 +25,19 @@ public class JobTests
         Assert.Contains("OpenURL: https://play.google.com/store/apps/dev?id=", opened);
         Click("Play");
         Assert.False(PageManager.Instance.HomePage.gameObject.activeSelf);
-        Host.Frame();
         Assert.True(Visible("LV 1") && Visible("LV 10"));
         Click("Previous");
         Click("Next");
-        Host.Frame();
         Assert.True(Visible("LV 11") && Visible("LV 20") && !Visible("LV 1"));
         Click("Back");
-        Assert.True(PageManager.Instance.HomePage.gameObject.activeSelf);
+        Click("Quit");
+        Assert.True(Engine.QuitRequested);
         Click("Play");
         Click("LV 12");
         Assert.Equal(12, EnemyManager.State);
         Assert.True(PageManager.Instance.GamePage.gameObject.activeSelf);
         Click("Pause");
         Assert.Equal("none", Popup);
-        PageManager.Instance.GamePage.Hide();
-        PageManager.Instance.HomePage.Show();
-        Click("Quit");
-        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]
