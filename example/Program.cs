@@ -17,23 +17,25 @@ public static class Host
     static ETCJoystick Joystick => ManagerController.Instance.ButtonJoytickObj.GetComponent<ETCJoystick>();
 
     /// <summary>
-    /// One frame; while the joystick is held, Easy Touch's onMove steers the tank first.
+    /// While the joystick is held, Easy Touch's onMove steers the tank before each frame.
     /// </summary>
-    public static void Frame()
+    static void OnMove()
     {
         if (_steering && Joystick.gameObject.activeInHierarchy)
         {
             Player.Instance.JoytickMove(Joystick);
         }
+    }
+
+    public static void Frame()
+    {
+        OnMove();
         Engine.Frame();
     }
 
     public static void Wait(float seconds)
     {
-        for (int i = 0; i < Math.Round(seconds / Engine.FrameTime); i++)
-        {
-            Frame();
-        }
+        Engine.Run(seconds, OnMove);
     }
 
     /// <summary>

@@ -86,7 +86,7 @@ namespace DG.Tweening
     /// <summary>
     /// DOTween's own component: the engine updates it each frame.
     /// </summary>
-    public class DOTweenComponent : MonoBehaviour
+    internal class DOTweenComponent : MonoBehaviour
     {
         static DOTweenComponent _instance;
         internal readonly List<Tweener> Tweens = new List<Tweener>();

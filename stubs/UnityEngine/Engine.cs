@@ -17,7 +17,7 @@ namespace UnityEngine
             internal float Repeat;
         }
 
-        public const float FrameTime = 0.02f;
+        internal const float FrameTime = 0.02f;
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> Behaviours = new List<MonoBehaviour>();
         internal static readonly List<MonoBehaviour> PendingStarts = new List<MonoBehaviour>();
@@ -139,12 +139,13 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs the given seconds of game time in frames of FrameTime.
+        /// Runs the given seconds of game time in frames of FrameTime; the host's input, if given, comes before each.
         /// </summary>
-        public static void Run(float seconds)
+        public static void Run(float seconds, Action beforeFrame = null)
         {
             for (int i = 0; i < Math.Round(seconds / FrameTime); i++)
             {
+                beforeFrame?.Invoke();
                 Frame();
             }
         }

@@ -167,14 +167,12 @@ namespace UnityEngine
 
     public enum HorizontalWrapMode
     {
-        Wrap,
-        Overflow
+        Overflow = 1
     }
 
     public enum VerticalWrapMode
     {
-        Truncate,
-        Overflow
+        Overflow = 1
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         [NonSerialized] internal int Id = Physics2D.NextId++;
         [NonSerialized] internal bool Interrupted;
@@ -30,7 +30,7 @@ namespace UnityEngine
             }
         }
 
-        internal virtual Rect Box => new Rect(transform.position, Vector2.zero);
+        internal abstract Rect Box { get; }
     }
 
     public class BoxCollider2D : Collider2D

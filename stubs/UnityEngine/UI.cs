@@ -72,8 +72,7 @@ namespace UnityEngine.UI
     {
         public enum ScaleMode
         {
-            ConstantPixelSize,
-            ScaleWithScreenSize
+            ScaleWithScreenSize = 1
         }
 
         public ScaleMode uiScaleMode { get; set; }
