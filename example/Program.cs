@@ -124,23 +124,46 @@ public static class Host
     }
 
     /// <summary>
+    /// The popup on show, or "none".
+    /// </summary>
+    public static string Popup
+    {
+        get
+        {
+            var popup = ManagerController.Instance.GamePopup;
+            return popup.gameObject.activeSelf ? popup.CurrentPopup.name : "none";
+        }
+    }
+
+    /// <summary>
+    /// The tank's cell: column and row of the cell at its top-left quarter.
+    /// </summary>
+    public static (int Col, int Row) PlayerCell
+    {
+        get
+        {
+            var manager = ManagerController.Instance;
+            var position = manager.Player1.transform.position;
+            return ((int)Math.Round((position.x + manager.Margin.x) / ManagerController.BlockSize - 0.5),
+                (int)Math.Round((-manager.Margin.y - position.y) / ManagerController.BlockSize - 0.5));
+        }
+    }
+
+    /// <summary>
     /// The pages and popup on show, the visible texts, the buttons that can be clicked, and the field.
     /// </summary>
     public static string Screen()
     {
-        var popup = ManagerController.Instance.GamePopup;
         var pages = UnityEngine.Object.FindObjectsOfType<PageBase>().Select(p => p.name);
         var texts = UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.text != "").Select(t => t.name + ": " + t.text);
         var buttons = UnityEngine.Object.FindObjectsOfType<Button>().Select(b => (Caption(b) ?? b.name) + (b.GetComponent<Image>().sprite is Sprite art ? " [" + art.name + "]" : ""));
-        var screen = "page: " + string.Join(", ", pages) + " | popup: " + (popup.gameObject.activeSelf ? popup.CurrentPopup.name : "none")
+        var screen = "page: " + string.Join(", ", pages) + " | popup: " + Popup
             + "\ntexts: " + string.Join(" | ", texts) + "\nbuttons: " + string.Join(", ", buttons);
         var manager = ManagerController.Instance;
         if (manager.GroupBackground.activeSelf)
         {
-            var position = manager.Player1.transform.position;
-            var cell = new Vector2(position.x + manager.Margin.x, -manager.Margin.y - position.y) / ManagerController.BlockSize;
             var doors = manager.Door2.position.y >= 8 ? "open" : manager.Door2.position.y <= manager.Door2Pos.y ? "closed" : "moving";
-            screen += $"\nfield: player {(manager.Player1.gameObject.activeSelf ? $"at ({Math.Round(cell.x - 0.5)}, {Math.Round(cell.y - 0.5)}) level {Player.Level}" : "gone")}"
+            screen += $"\nfield: player {(manager.Player1.gameObject.activeSelf ? $"at {PlayerCell} level {Player.Level}" : "gone")}"
                 + $" | enemies {EnemyManager.Instance.Enemys.Count} | bricks {UnityEngine.Object.FindObjectsOfType<Block>().Count(b => b.CompareTag(GameTag.Brick))}"
                 + $" | doors {doors} | banner {(BannerShown ? "shown" : "hidden")}";
         }

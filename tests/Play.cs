@@ -78,19 +78,9 @@ static class Play
         return UnityEngine.Object.FindObjectsOfType<Block>().Count(b => b.CompareTag(tag));
     }
 
-    public static string Popup => Manager.GamePopup.gameObject.activeSelf ? Manager.GamePopup.CurrentPopup.name : "none";
+    public static string Popup => Host.Popup;
 
-    /// <summary>
-    /// The tank's cell: column and row of the cell at its top-left quarter.
-    /// </summary>
-    public static (int Col, int Row) Cell
-    {
-        get
-        {
-            var p = Tank.transform.position;
-            return ((int)Math.Round((p.x + Manager.Margin.x) / ManagerController.BlockSize - 0.5), (int)Math.Round((-Manager.Margin.y - p.y) / ManagerController.BlockSize - 0.5));
-        }
-    }
+    public static (int Col, int Row) Cell => Host.PlayerCell;
 
     /// <summary>
     /// Puts a gift of that kind under the tank, which takes it.

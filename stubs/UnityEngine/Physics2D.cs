@@ -108,12 +108,12 @@ namespace UnityEngine
         /// </summary>
         internal static void Step(float deltaTime)
         {
-            var bodies = Colliders.Where(c => c.Live).Select(c => (Collider: c, Body: c.attachedRigidbody)).ToList();
-            foreach (var body in bodies.Select(b => b.Body).Where(b => b != null).Distinct())
+            var attached = Colliders.Where(c => c.Live).Select(c => (Collider: c, Body: c.attachedRigidbody)).ToList();
+            foreach (var body in attached.Select(b => b.Body).Where(b => b != null).Distinct())
             {
                 body.transform.position += (Vector3)(body.velocity * deltaTime);
             }
-            var live = bodies.Select(b => (b.Collider, b.Body, b.Collider.Box)).ToList();
+            var live = attached.Select(b => (b.Collider, b.Body, b.Collider.Box)).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             foreach (var a in live.Where(a => a.Body != null))
             {
