@@ -80,7 +80,9 @@ public static class Scene
 
         // Prefabs, kept inactive.
         var prefabs = Make("Prefabs", scene).transform;
-        var block = Box(Make("Block", prefabs, active: false), 0.12f, 0.12f);
+        // The block's own collider is the 2x2 protect stone's, which CreateStone keeps.
+        var block = Box(Make("Block", prefabs, active: false), 0.24f, 0.24f);
+        block.GetComponent<BoxCollider2D>().offset = new Vector2(0.06f, -0.06f);
         block.AddComponent<SpriteRenderer>();
         manager.PrefabBlock = block.AddComponent<Block>();
         manager.PlayerBullet1 = MakeBullet("PlayerBullet", GameTag.PlayerBullet, PlayerBulletLayer, prefabs);

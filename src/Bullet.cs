@@ -106,7 +106,7 @@ public class Bullet : GamePool<Bullet>
                 else if (collider.CompareTag("PlayerBullet"))
                 {
                     // Deactivating the player bullet runs its OnDisable, which drops it from
-                    // PlayerBullets.
+                    // PlayerBullets and, as it is still moving, gives its shot back.
                     collider.gameObject.SetActive(false);
 
                 }
@@ -140,6 +140,11 @@ public class Bullet : GamePool<Bullet>
     {
         // Enemy bullets also reach this line. List.Remove of an absent item just returns false.
         ManagerController.PlayerBullets.Remove(this);
+        // A player bullet put out before its own hit gives its shot back here, once.
+        if (IsPlayerBullet && _move)
+        {
+            ManagerController.Instance.Player1.DestroyBullet();
+        }
     }
 
 }

@@ -2,12 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One pool per prefab. Spawn reuses an inactive instance of that prefab, else instantiates one;
-/// an inactive instance is free, so Recycle only deactivates.
+/// One pool per prefab. Spawn reuses an instance of that prefab that Recycle or RecycleAll gave
+/// back and that is still inactive, else instantiates one. An instance deactivated any other way
+/// stays its owner's until RecycleAll.
 /// </summary>
 public class GamePool<T> : MonoBehaviour where T : GamePool<T>
 {
     static readonly Dictionary<T, List<T>> _pools = new Dictionary<T, List<T>>();
+    bool _recycled;
 
     public void CreatePool()
     {
@@ -22,18 +24,20 @@ public class GamePool<T> : MonoBehaviour where T : GamePool<T>
         CreatePool();
         var pool = _pools[(T)this];
         pool.RemoveAll(item => item == null);
-        var free = pool.Find(item => !item.gameObject.activeSelf);
+        var free = pool.Find(item => item._recycled && !item.gameObject.activeSelf);
         if (free == null)
         {
             free = Instantiate((T)this);
             pool.Add(free);
         }
+        free._recycled = false;
         free.gameObject.SetActive(true);
         return free;
     }
 
     public void Recycle()
     {
+        _recycled = true;
         gameObject.SetActive(false);
     }
 
@@ -45,7 +49,7 @@ public class GamePool<T> : MonoBehaviour where T : GamePool<T>
             {
                 if (item != null)
                 {
-                    item.gameObject.SetActive(false);
+                    item.Recycle();
                 }
             }
         }

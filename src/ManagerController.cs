@@ -196,6 +196,7 @@ public class ManagerController : MonoBehaviour {
         GamePool<EnemyPool>.RecycleAll();
         GamePool<Bullet>.RecycleAll();
         Player.Instance.StopInvoke();
+        StopAllCoroutines();
     }
 
 

@@ -49,7 +49,7 @@ public class JobTests
         Click("LV 1");
         Host.Frame();
         Assert.Equal((696, 6, 12, 20), (Count(GameTag.Brick), Count(GameTag.Water), Count(GameTag.Stone), Count(GameTag.Tree)));
-        Assert.Equal(8, Manager.RocksProtect.Count);
+        Assert.Equal(new[] { (50, 24), (50, 26), (50, 28), (50, 30), (52, 24), (52, 30), (54, 24), (54, 30) }, Manager.RocksProtect.Select(rock => (rock.Row, rock.Coll)));
         Assert.All(Manager.RocksProtect, rock => Assert.False(rock.gameObject.activeSelf));
         Assert.Equal((21, 51), Cell);
         Assert.True(Tank.IsProtecting && Tank.transform.Find("Protect").gameObject.activeSelf);
@@ -132,7 +132,13 @@ public class JobTests
         TakeGift(3);
         Assert.True(Player.Level == 4 && Tank.HasGun && Tank.MaxNumBullet == 2);
         TakeGift(4);
-        Host.Wait(14.5f);
+        for (int shot = 0; shot < 4; shot++)
+        {
+            EnemyShot(Castle.Instance.transform.position + new Vector3(-0.06f, 0), 0.6f);
+            Host.Wait(0.3f);
+        }
+        Assert.Same(Castle.Instance.ImgLive, Castle.Instance.GetComponent<SpriteRenderer>().sprite);
+        Host.Wait(13.3f);
         Assert.True(Tank.IsProtecting);
         Assert.All(Manager.RocksProtect, rock => Assert.True(rock.gameObject.activeSelf));
         Host.Wait(1);

@@ -26,7 +26,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void APoolReusesTheInactiveInstancesOfItsOwnPrefab()
+    public void APoolReusesOnlyWhatWasGivenBackAndIsStillInactive()
     {
         NewWorld();
         var first = Manager.ExplosiveBullet.Spawn();
@@ -37,12 +37,16 @@ public class RuleTests
         Assert.Same(first, Manager.ExplosiveBullet.Spawn());
         Assert.NotSame(second, Manager.EnemyExp.Spawn());
         second.gameObject.SetActive(false);
-        Assert.Same(second, Manager.ExplosiveBullet.Spawn());
+        first.Recycle();
+        first.gameObject.SetActive(true);
+        var third = Manager.ExplosiveBullet.Spawn();
+        Assert.DoesNotContain(third, new[] { first, second });
         Host.Wait(0.35f);
-        Assert.False(first.gameObject.activeSelf || second.gameObject.activeSelf);
+        Assert.False(first.gameObject.activeSelf || third.gameObject.activeSelf);
         Assert.True(other.gameObject.activeSelf);
         GamePool<EffectPool>.RecycleAll();
         Assert.False(other.gameObject.activeSelf);
+        Assert.Equal(new[] { first, second }, new[] { Manager.ExplosiveBullet.Spawn(), Manager.ExplosiveBullet.Spawn() });
     }
 
     [Fact]
@@ -104,6 +108,35 @@ public class RuleTests
         Click("Fire");
         Host.Wait(0.3f);
         Assert.Equal(692, Count(GameTag.Brick));
+    }
+
+    [Fact]
+    public void AShotPutOutBeforeItsHitIsGivenBack()
+    {
+        StartStage(tanks: 0);
+        // An enemy bullet pooled before the shot sends its trigger callback first.
+        Manager.BulletPref.Spawn().Recycle();
+        Click("Fire");
+        EnemyShot(Tank.transform.position, 0.4f);
+        Host.Wait(0.2f);
+        Assert.Equal(1, Tank.NumBullet);
+        Click("Fire");
+        Click("Pause");
+        Click("Restart");
+        Host.Wait(2.6f);
+        Assert.Equal(1, Tank.NumBullet);
+    }
+
+    [Fact]
+    public void LeavingDuringTheGameoverWaitDropsItsPopup()
+    {
+        StartStage(tanks: 0);
+        EnemyShot(Castle.Instance.transform.position, 0.2f);
+        Host.Frame();
+        Click("Pause");
+        Click("Restart");
+        Host.Wait(4);
+        Assert.Equal("none", Popup);
     }
 
     [Fact]

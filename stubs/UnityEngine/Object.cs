@@ -191,7 +191,7 @@ namespace UnityEngine
             }
             else if (!gameObject.activeInHierarchy)
             {
-                Engine.Coroutines.RemoveAll(c => c.Owner == this);
+                StopAllCoroutines();
             }
             Send(live ? "OnEnable" : "OnDisable");
         }
@@ -247,6 +247,11 @@ namespace UnityEngine
             var coroutine = new Coroutine { Owner = this, Routine = routine };
             coroutine.Step();
             return coroutine;
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.Coroutines.RemoveAll(c => c.Owner == this);
         }
     }
 
