@@ -41,9 +41,11 @@ public class Bullet : GamePool<Bullet>
 
     IEnumerator OnTriggerEnter2D(Collider2D collider)
     {
-        // Water and Untagged colliders are ignored, so bullets fly over water.
-        if (!collider.CompareTag("Water") && !collider.CompareTag("Untagged"))
+        // Water and Untagged colliders are ignored, so bullets fly over water. _isEffect keeps a
+        // second contact in the same physics step from applying the hit again.
+        if (!_isEffect && !collider.CompareTag("Water") && !collider.CompareTag("Untagged"))
         {
+            _isEffect = true;
             Child.gameObject.SetActive(true);
             // Disabling the collider stops further contacts. _move keeps the stop and the push
             // below to a single time.

@@ -106,14 +106,14 @@ public class GamePopup : MonoBehaviour
 		ManagerController.Instance.StopGame();
 		ManagerController.CanshowAds = true;
 
-		// Levels wrap, so a State of 99 or more goes to 0.
-		if (EnemyManager.State < 99)
+		// Levels wrap, so a State of 100 or more goes to 1.
+		if (EnemyManager.State < 100)
 		{
 			EnemyManager.State++;
 		}
 		else
 		{
-			EnemyManager.State = 0;
+			EnemyManager.State = 1;
 		}
 
 		ManagerController.Instance.PlayGame();

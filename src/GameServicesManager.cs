@@ -49,12 +49,19 @@ public class GameServicesManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// An index of 2 or more throws. When no ad is ready, the callback runs at once so the caller
-    /// can still continue.
+    /// An index of 2 or more throws. Within _maxTime seconds of the last show at that index, or
+    /// when no ad is ready, the callback runs at once so the caller can still continue.
     /// </summary>
     public void ShowFullWithTime1(int index, Action callBack = null)
     {
-        if(Admob.IsInterstitialLoaded())
+        if (Time.time - _oldTime[index] < _maxTime[index])
+        {
+            if (callBack != null)
+            {
+                callBack();
+            }
+        }
+        else if(Admob.IsInterstitialLoaded())
         {
             _oldTime[index] = Time.time;
             Admob.ShowInterstitial(callBack);

@@ -184,6 +184,9 @@ public class ManagerController : MonoBehaviour {
         PageManager.Instance.GamePage.TxtGameOver.SetActive(false);
         PageManager.Instance.GamePage.TxtStart.SetActive(false);
         Player1.EnableProtect(5);
+        // GameOver turned the tank's input and firing off; every stage starts with them on.
+        Player1.enabled = true;
+        Player1.CanAttack = true;
         Castle.Instance.ResetCastle();
     }
 

@@ -51,6 +51,7 @@ public class Player : BasicPlayerMove
 	{
 		ManagerController.Instance.GamePopup.HidePoupup();
 		Player.Life++;
+		ManagerController.Instance.LifeView.text = Player.Life.ToString();
 		this.RevivalPlayer();
 	}
 
@@ -187,7 +188,7 @@ public class Player : BasicPlayerMove
 	// Token: 0x06000180 RID: 384 RVA: 0x0000E5F4 File Offset: 0x0000C7F4
 	public void Fire()
 	{
-		if (!this.CanAttack && ManagerController.Instance.GameState < 0)
+		if (!this.CanAttack || ManagerController.Instance.GameState < 0)
 		{
 			return;
 		}
@@ -516,6 +517,7 @@ public class Player : BasicPlayerMove
 		this._isHideRock = false;
 		this._count = 0;
 		base.CancelInvoke("UnableRock");
+		base.CancelInvoke("BlinkRock");
 		foreach (Block block in ManagerController.Instance.RocksProtect)
 		{
 			block.gameObject.SetActive(true);

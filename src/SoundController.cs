@@ -70,9 +70,9 @@ public class SoundController : MonoBehaviour
 		set
 		{
 			PlayerPrefs.SetInt("Music", value ? 1 : 0);
-			if (OnSoundChanged != null)
+			if (OnMusicChanged != null)
 			{
-				OnSoundChanged();
+				OnMusicChanged();
 			}
 		}
 	}

@@ -104,6 +104,13 @@ public class JobTests
         Click("Fire");
         Host.Wait(0.5f);
         Assert.Equal(10, Count(GameTag.Stone));
+        Click("Fire");
+        Click("Fire");
+        while (Tank.NumBullet == 0)
+        {
+            Host.Frame();
+        }
+        Assert.Equal((1, 2), (Tank.NumBullet, Object.FindObjectsOfType<Bullet>().Length));
     }
 
     [Fact]
@@ -147,7 +154,10 @@ public class JobTests
         Assert.All(Manager.RocksProtect, rock => Assert.False(rock.gameObject.activeSelf));
         Host.Wait(0.5f);
         Assert.All(Manager.RocksProtect, rock => Assert.True(rock.gameObject.activeSelf));
-        Host.Wait(10);
+        TakeGift(2);
+        Host.Wait(1.2f);
+        Assert.All(Manager.RocksProtect, rock => Assert.True(rock.gameObject.activeSelf));
+        Host.Wait(24.5f);
         Assert.All(Manager.RocksProtect, rock => Assert.False(rock.gameObject.activeSelf));
 
         var enemy = FrozenEnemyAbove();
@@ -214,6 +224,10 @@ public class JobTests
         Host.Frame();
         Assert.Equal(("3", "0"), (Text(Manager.LifeView), Text(Manager.TxtScore)));
         Assert.Same(Castle.Instance.ImgLive, Castle.Instance.GetComponent<SpriteRenderer>().sprite);
+        Host.Wait(2.6f);
+        Engine.Press(KeyCode.Space);
+        Host.Wait(0.3f);
+        Assert.Equal(692, Count(GameTag.Brick));
     }
 
     [Fact]

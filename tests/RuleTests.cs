@@ -66,13 +66,13 @@ public class RuleTests
     }
 
     [Fact]
-    public void NextStageWrapsAfterNinetyNine()
+    public void NextStageWrapsAfterTheHundredth()
     {
-        StartStage(level: 99, tanks: 0);
-        Assert.Equal("99", Text(Manager.TxtLevel));
+        StartStage(level: 100, tanks: 0);
+        Assert.Equal("100", Text(Manager.TxtLevel));
         Manager.GamePopup.ShowWin();
         Click("Next stage");
-        Assert.Equal((0, "0"), (EnemyManager.State, Text(Manager.TxtLevel)));
+        Assert.Equal((1, "1"), (EnemyManager.State, Text(Manager.TxtLevel)));
     }
 
     [Fact]
