@@ -324,8 +324,7 @@ public class ManagerController : MonoBehaviour {
 
     public void RepairStone()
     {
-        // Loop count comes from RockPos but indexes RocksProtect, so RocksProtect needs at least
-        // RockPos.Count entries.
+        // RockPos and RocksProtect are filled together by CreateStone, so their indexes match.
         for(int i = 0; i<RockPos.Count;i++)
         {
             RocksProtect[i].gameObject.SetActive(true);
@@ -446,11 +445,12 @@ public List<int> arr = new List<int>{23,24,9,10};
     }
     /// <summary>
     /// Protective stones are built hidden and kept in RocksProtect, to be shown later by
-    /// RepairStone; each call clears the list first.
+    /// RepairStone; each call clears the lists first.
     /// </summary>
     void CreateStone(JSONArray stone)
     {
         RocksProtect.Clear();
+        RockPos.Clear();
         for (var r = 0; r < NumRow; r++)
         for (var c = 0; c < NumCol; c++)
         {
@@ -469,6 +469,7 @@ public List<int> arr = new List<int>{23,24,9,10};
                     block.gameObject.SetActive(false);
                     block.GetComponent<SpriteRenderer>().sortingOrder = 2;
                     RocksProtect.Add(block);
+                    RockPos.Add(new PosInfor(r, c, _id));
                 }
             }
         }

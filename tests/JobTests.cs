@@ -63,6 +63,8 @@ public class JobTests
         Assert.Single(Enemies.Enemys);
         Host.Wait(2.5f);
         Assert.False(Tank.IsProtecting);
+        Manager.RepairStone();
+        Assert.All(Manager.RocksProtect, rock => Assert.True(rock.gameObject.activeSelf));
     }
 
     [Fact]
