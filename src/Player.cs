@@ -4,10 +4,8 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
-// Token: 0x02000026 RID: 38
 public class Player : BasicPlayerMove
 {
-	// Token: 0x06000174 RID: 372 RVA: 0x0000E3F4 File Offset: 0x0000C5F4
 	public Player()
 	{
 		// Entry 0 is the zero rotation that KillPlayer applies so a respawned tank always starts
@@ -22,31 +20,26 @@ public class Player : BasicPlayerMove
 		this.arrowAngle = Vector3.zero;
 	}
 
-	// Token: 0x06000175 RID: 373 RVA: 0x0000E48A File Offset: 0x0000C68A
 	private void Awake()
 	{
 		Player.Instance = this;
 	}
 
-	// Token: 0x06000176 RID: 374 RVA: 0x0000C27F File Offset: 0x0000A47F
 	public void StopInvoke()
 	{
 		base.CancelInvoke();
 	}
 
-	// Token: 0x06000177 RID: 375 RVA: 0x0000E492 File Offset: 0x0000C692
 	private void OnEnable()
 	{
 		this.EnableProtect(5);
 	}
 
-	// Token: 0x06000178 RID: 376 RVA: 0x0000C490 File Offset: 0x0000A690
 	public override void Start()
 	{
 		base.Start();
 	}
 
-	// Token: 0x06000179 RID: 377 RVA: 0x0000E49B File Offset: 0x0000C69B
 	public void RevivePlayer()
 	{
 		ManagerController.Instance.GamePopup.HidePoupup();
@@ -55,7 +48,6 @@ public class Player : BasicPlayerMove
 		this.RevivalPlayer();
 	}
 
-	// Token: 0x0600017A RID: 378 RVA: 0x0000E4BF File Offset: 0x0000C6BF
 	public void EnableProtect(int time)
 	{
 		this.IsProtecting = true;
@@ -66,14 +58,12 @@ public class Player : BasicPlayerMove
 		base.transform.Find("Protect").gameObject.SetActive(true);
 	}
 
-	// Token: 0x0600017B RID: 379 RVA: 0x0000E4FE File Offset: 0x0000C6FE
 	private void DisableProtect()
 	{
 		base.transform.Find("Protect").gameObject.SetActive(false);
 		this.IsProtecting = false;
 	}
 
-	// Token: 0x0600017C RID: 380 RVA: 0x0000E51D File Offset: 0x0000C71D
 	private void FixedUpdate()
 	{
 		if (Input.GetKeyDown(KeyCode.Space))
@@ -86,7 +76,6 @@ public class Player : BasicPlayerMove
 		}
 	}
 
-	// Token: 0x0600017D RID: 381 RVA: 0x0000E53C File Offset: 0x0000C73C
 	private void OnTriggerEnter2D(Collider2D collider)
 	{
 		if (collider.CompareTag("Gift"))
@@ -164,7 +153,6 @@ public class Player : BasicPlayerMove
 		}
 	}
 
-	// Token: 0x0600017E RID: 382 RVA: 0x0000E558 File Offset: 0x0000C758
 	private void ReActiveEnemy()
 	{
 		foreach (Enemy enemy in EnemyManager.Instance.Enemys)
@@ -174,7 +162,6 @@ public class Player : BasicPlayerMove
 		EnemyManager.Instance.Look = false;
 	}
 
-	// Token: 0x0600017F RID: 383 RVA: 0x0000E5C0 File Offset: 0x0000C7C0
 	public void Hold()
 	{
 		this._holdTime += Time.deltaTime;
@@ -185,7 +172,6 @@ public class Player : BasicPlayerMove
 		}
 	}
 
-	// Token: 0x06000180 RID: 384 RVA: 0x0000E5F4 File Offset: 0x0000C7F4
 	public void Fire()
 	{
 		if (!this.CanAttack || ManagerController.Instance.GameState < 0)
@@ -211,7 +197,6 @@ public class Player : BasicPlayerMove
 		this.Attack();
 	}
 
-	// Token: 0x06000181 RID: 385 RVA: 0x0000E64F File Offset: 0x0000C84F
 	public void DestroyBullet()
 	{
 		if (this.NumBullet < this.MaxNumBullet)
@@ -220,38 +205,32 @@ public class Player : BasicPlayerMove
 		}
 	}
 
-	// Token: 0x06000182 RID: 386 RVA: 0x0000E66D File Offset: 0x0000C86D
 	public void DpadUp()
 	{
 		DPadControl.Instance.Reset();
 	}
 
-	// Token: 0x06000183 RID: 387 RVA: 0x0000E67A File Offset: 0x0000C87A
 	public void DpadDown(int d)
 	{
 		DPadControl.Instance.Set(d);
 		this._tempDirect = (MoveDirection)d;
 	}
 
-	// Token: 0x06000184 RID: 388 RVA: 0x0000E68F File Offset: 0x0000C88F
 	private bool BetweenValue(float value, float min, float max)
 	{
 		return value >= min && value <= max;
 	}
 
-	// Token: 0x06000185 RID: 389 RVA: 0x0000E6A1 File Offset: 0x0000C8A1
 	public void OnMoveStart()
 	{
 		this.Arrow.gameObject.SetActive(true);
 	}
 
-	// Token: 0x06000186 RID: 390 RVA: 0x0000E6B4 File Offset: 0x0000C8B4
 	public void OnMoveEnd()
 	{
 		this.Arrow.gameObject.SetActive(false);
 	}
 
-	// Token: 0x06000187 RID: 391 RVA: 0x0000E6C8 File Offset: 0x0000C8C8
 	public void JoytickMove(ETCJoystick joystick)
 	{
 		// 57.29578 is 180/π and converts radians to degrees, so 0 means right, 90 up, and ±180
@@ -332,7 +311,6 @@ public class Player : BasicPlayerMove
 		}
 	}
 
-	// Token: 0x06000188 RID: 392 RVA: 0x0000E8E8 File Offset: 0x0000CAE8
 	private void MoveComplete()
 	{
 		if (this._isMoveEnd)
@@ -352,7 +330,6 @@ public class Player : BasicPlayerMove
 		this.Attack();
 	}
 
-	// Token: 0x06000189 RID: 393 RVA: 0x0000E938 File Offset: 0x0000CB38
 	public void ChangeAnimation()
 	{
 		if (!base.gameObject.activeSelf)
@@ -363,7 +340,6 @@ public class Player : BasicPlayerMove
 		this._ani.Play("Tank1-" + Player.Level.ToString());
 	}
 
-	// Token: 0x0600018A RID: 394 RVA: 0x0000E964 File Offset: 0x0000CB64
 	public void Attack()
 	{
 		this._attack = false;
@@ -414,7 +390,6 @@ public class Player : BasicPlayerMove
 		bullet.transform.eulerAngles = this._ani.transform.eulerAngles;
 	}
 
-	// Token: 0x0600018B RID: 395 RVA: 0x0000EAB1 File Offset: 0x0000CCB1
 	public IEnumerator KillPlayer()
 	{
 		yield return new WaitForFixedUpdate();
@@ -484,7 +459,6 @@ public class Player : BasicPlayerMove
 		yield break;
 	}
 
-	// Token: 0x0600018C RID: 396 RVA: 0x0000EAC0 File Offset: 0x0000CCC0
 	public void SetGameover()
 	{
 		// Resets timeScale in case the video popup froze time.
@@ -494,7 +468,6 @@ public class Player : BasicPlayerMove
 		ManagerController.Instance.GameOver();
 	}
 
-	// Token: 0x0600018D RID: 397 RVA: 0x0000EB00 File Offset: 0x0000CD00
 	public void RevivalPlayer()
 	{
 		Time.timeScale = 1f;
@@ -510,7 +483,6 @@ public class Player : BasicPlayerMove
 		this.EnableProtect(5);
 	}
 
-	// Token: 0x0600018E RID: 398 RVA: 0x0000EB58 File Offset: 0x0000CD58
 	public void EnableRock()
 	{
 		ManagerController.Instance.RepairStone();
@@ -525,7 +497,6 @@ public class Player : BasicPlayerMove
 		base.Invoke("UnableRock", 15f);
 	}
 
-	// Token: 0x0600018F RID: 399 RVA: 0x0000EBE0 File Offset: 0x0000CDE0
 	public void UnableRock()
 	{
 		// The walls stay solid for 15 s and then blink every 0.5 s. BlinkRock stops after the 10th
@@ -533,7 +504,6 @@ public class Player : BasicPlayerMove
 		base.InvokeRepeating("BlinkRock", 0.5f, 0.5f);
 	}
 
-	// Token: 0x06000190 RID: 400 RVA: 0x0000EBF4 File Offset: 0x0000CDF4
 	public void BlinkRock()
 	{
 		if (this._isHideRock)
@@ -561,69 +531,47 @@ public class Player : BasicPlayerMove
 		this._isHideRock = !this._isHideRock;
 	}
 
-	// Token: 0x04000204 RID: 516
 	public Transform Arrow;
 
-	// Token: 0x04000205 RID: 517
 	public static Player Instance;
 
-	// Token: 0x04000206 RID: 518
 	public bool CanAttack = true;
 
-	// Token: 0x04000207 RID: 519
 	public bool IsProtecting = true;
 
-	// Token: 0x04000208 RID: 520
 	public bool HasGun;
 
-	// Token: 0x04000209 RID: 521
 	public static int Life = 3;
 
-	// Token: 0x0400020A RID: 522
 	public static int Level = 1;
 
-	// Token: 0x0400020B RID: 523
 	public Animator _ani;
 
-	// Token: 0x0400020C RID: 524
 	public List<Collider2D> _collitions = new List<Collider2D>();
 
-	// Token: 0x0400020D RID: 525
 	public int NumBullet = 1;
 
-	// Token: 0x0400020E RID: 526
 	public int MaxNumBullet = 1;
 
-	// Token: 0x0400020F RID: 527
 	public int NumGiftCollect;
 
-	// Token: 0x04000210 RID: 528
 	private List<Vector3> _directScale2;
 
-	// Token: 0x04000211 RID: 529
 	private bool _canMove;
 
-	// Token: 0x04000212 RID: 530
 	private float _holdTime;
 
-	// Token: 0x04000213 RID: 531
 	private bool _attack;
 
-	// Token: 0x04000214 RID: 532
 	private float _angle;
 
-	// Token: 0x04000215 RID: 533
 	private bool _isHideRock;
 
-	// Token: 0x04000216 RID: 534
 	private int _count;
 
-	// Token: 0x04000217 RID: 535
 	private MoveDirection _tempDirect;
 
-	// Token: 0x04000218 RID: 536
 	private Vector3 arrowAngle;
 
-	// Token: 0x04000219 RID: 537
 	private bool _isMoveEnd;
 }

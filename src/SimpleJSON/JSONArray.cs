@@ -5,7 +5,6 @@ using System.IO;
 
 namespace SimpleJSON
 {
-	// Token: 0x0200010B RID: 267
 	public class JSONArray : JSONNode, IEnumerable
 	{
 		public override JSONNode this[int aIndex]
@@ -61,7 +60,6 @@ namespace SimpleJSON
 			this.m_List.Add(aItem);
 		}
 
-		// Token: 0x06000738 RID: 1848 RVA: 0x00036A04 File Offset: 0x00034C04
 		public override JSONNode Remove(int aIndex)
 		{
 			if (aIndex < 0 || aIndex >= this.m_List.Count)
@@ -74,15 +72,12 @@ namespace SimpleJSON
 			return result;
 		}
 
-		// Token: 0x06000739 RID: 1849 RVA: 0x00036A36 File Offset: 0x00034C36
 		public override JSONNode Remove(JSONNode aNode)
 		{
 			this.m_List.Remove(aNode);
 			return aNode;
 		}
 
-		// Token: 0x17000037 RID: 55
-		// (get) Token: 0x0600073A RID: 1850 RVA: 0x00036A45 File Offset: 0x00034C45
 		public override IEnumerable<JSONNode> Childs
 		{
 			get
@@ -94,7 +89,6 @@ namespace SimpleJSON
 			}
 		}
 
-		// Token: 0x0600073B RID: 1851 RVA: 0x00036A55 File Offset: 0x00034C55
 		public IEnumerator GetEnumerator()
 		{
 			foreach (JSONNode jsonnode in this.m_List)
@@ -103,7 +97,6 @@ namespace SimpleJSON
 			}
 		}
 
-		// Token: 0x0600073D RID: 1853 RVA: 0x00036A70 File Offset: 0x00034C70
 		public override string ToString()
 		{
 			string text = "[ ";
@@ -120,7 +113,6 @@ namespace SimpleJSON
 			return text + " ]";
 		}
 
-		// Token: 0x0600073E RID: 1854 RVA: 0x00036AF4 File Offset: 0x00034CF4
 		public override string ToString(string aPrefix)
 		{
 			string text = "[ ";
@@ -136,7 +128,6 @@ namespace SimpleJSON
 			return text + "\n" + aPrefix + "]";
 		}
 
-		// Token: 0x0600073F RID: 1855 RVA: 0x00036B98 File Offset: 0x00034D98
 		public override void Serialize(BinaryWriter aWriter)
 		{
 			// The leading byte marks the node kind and is followed by the count and then each
@@ -149,7 +140,6 @@ namespace SimpleJSON
 			}
 		}
 
-		// Token: 0x040007F1 RID: 2033
 		private List<JSONNode> m_List = new List<JSONNode>();
 	}
 }
