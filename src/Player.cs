@@ -54,7 +54,7 @@ public class Player : BasicPlayerMove
 		// Cancelling the pending timer means a new shield replaces the old one. A 15 s pickup
 		// taken during the 5 s spawn shield lasts the full 15 s.
 		base.CancelInvoke("DisableProtect");
-		base.Invoke("DisableProtect", (float)time);
+		base.Invoke("DisableProtect", time);
 		base.transform.Find("Protect").gameObject.SetActive(true);
 	}
 
@@ -233,9 +233,8 @@ public class Player : BasicPlayerMove
 
 	public void JoytickMove(ETCJoystick joystick)
 	{
-		// 57.29578 is 180/π and converts radians to degrees, so 0 means right, 90 up, and ±180
-		// left.
-		this._angle = Mathf.Atan2(joystick.axisY.axisValue, joystick.axisX.axisValue) * 57.29578f;
+		// In degrees: 0 means right, 90 up, and ±180 left.
+		this._angle = Mathf.Atan2(joystick.axisY.axisValue, joystick.axisX.axisValue) * Mathf.Rad2Deg;
 		this.arrowAngle.z = this._angle;
 		this.Arrow.eulerAngles = this.arrowAngle;
 		// Bounds are inclusive, so exactly 45° counts as Right. When the main direction is
@@ -343,7 +342,7 @@ public class Player : BasicPlayerMove
 	public void Attack()
 	{
 		this._attack = false;
-		float num = 1.5f;
+		float speed = 1.5f;
 		Bullet bullet = ManagerController.Instance.PlayerBullet1.Spawn();
 		SoundController.Intance.PlayerSoundEffect(0, 1f);
 		ManagerController.PlayerBullets.Add(bullet);
@@ -351,40 +350,40 @@ public class Player : BasicPlayerMove
 		{
 			// Bullet speed depends on level: 4 at level 1 and 8 at levels 2 to 4. Only level 4
 			// breaks stone, and any other level keeps 1.5.
-			num = 4f;
+			speed = 4f;
 			bullet.CanDestroyStone = false;
 		}
 		else if (Player.Level == 2)
 		{
-			num = 8f;
+			speed = 8f;
 			bullet.CanDestroyStone = false;
 		}
 		else if (Player.Level == 3)
 		{
-			num = 8f;
+			speed = 8f;
 			bullet.CanDestroyStone = false;
 		}
 		else if (Player.Level == 4)
 		{
-			num = 8f;
+			speed = 8f;
 			bullet.CanDestroyStone = true;
 		}
 		bullet.transform.position = base.transform.position;
 		if (this.CurrentDirection == MoveDirection.Up)
 		{
-			bullet.GetComponent<Rigidbody2D>().velocity = Vector2.up * num;
+			bullet.GetComponent<Rigidbody2D>().velocity = Vector2.up * speed;
 		}
 		else if (this.CurrentDirection == MoveDirection.Down)
 		{
-			bullet.GetComponent<Rigidbody2D>().velocity = Vector2.down * num;
+			bullet.GetComponent<Rigidbody2D>().velocity = Vector2.down * speed;
 		}
 		else if (this.CurrentDirection == MoveDirection.Left)
 		{
-			bullet.GetComponent<Rigidbody2D>().velocity = Vector2.left * num;
+			bullet.GetComponent<Rigidbody2D>().velocity = Vector2.left * speed;
 		}
 		else if (this.CurrentDirection == MoveDirection.Right)
 		{
-			bullet.GetComponent<Rigidbody2D>().velocity = Vector2.right * num;
+			bullet.GetComponent<Rigidbody2D>().velocity = Vector2.right * speed;
 		}
 		bullet.Direct = this.CurrentDirection;
 		bullet.transform.eulerAngles = this._ani.transform.eulerAngles;
@@ -395,8 +394,7 @@ public class Player : BasicPlayerMove
 		yield return new WaitForFixedUpdate();
 		if (!this.IsProtecting)
 		{
-			int life = Player.Life;
-			Player.Life = life - 1;
+			Player.Life--;
 			// Dropping below 3 lives takes away the second bullet even at level 4; for example, a
 			// hit at 3 lives leaves 2 lives and one bullet.
 			if (Player.Life < 3)
@@ -428,8 +426,7 @@ public class Player : BasicPlayerMove
 					this.HasGun = false;
 					if (Player.Level > 1)
 					{
-						int level = Player.Level;
-						Player.Level = level - 1;
+						Player.Level--;
 					}
 				}
 				else
@@ -518,10 +515,10 @@ public class Player : BasicPlayerMove
 		else
 		{
 			ManagerController.Instance.RepairStone();
-			foreach (Block block2 in ManagerController.Instance.RocksProtect)
+			foreach (Block block in ManagerController.Instance.RocksProtect)
 			{
-				block2.gameObject.SetActive(true);
-				block2.Reset();
+				block.gameObject.SetActive(true);
+				block.Reset();
 			}
 		}
 		if (this._count >= 10)
