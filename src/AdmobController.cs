@@ -29,9 +29,9 @@ public class AdmobController : MonoBehaviour
     //Start
     public void Start()
 	{
-        string aRewardedId = GameServicesManager.Instance.AndroidAds.AdmobAppId;
+        string appId = GameServicesManager.Instance.AndroidAds.AdmobAppId;
         // The SDK is initialized with the app id before any ad below is requested.
-        MobileAds.Initialize(aRewardedId);
+        MobileAds.Initialize(appId);
         // The rewarded video object is a shared instance that is reused for every load, so its
         // handlers are subscribed once here rather than per request.
         _rewardBasedVideo = RewardBasedVideoAd.Instance;

@@ -57,7 +57,6 @@ public class BasicPlayerMove : MonoBehaviour
 	public virtual bool Move(MoveDirection direction)
 	{
         IsMoving = true;
-        var newDirect = direction;
 		CurrentDirection = direction;
         
 		// Re-probe after CurrentDirection changes, so the hits used below belong to the new
@@ -76,7 +75,7 @@ public class BasicPlayerMove : MonoBehaviour
 			
 			foreach (var raycast in Raycasts)
 			{	
-				if (raycast.Direction == newDirect)
+				if (raycast.Direction == direction)
 				{
 					dets[i] = raycast;
 					i++;
@@ -105,13 +104,13 @@ public class BasicPlayerMove : MonoBehaviour
 			moving = false;
 			// Example: CellSize 0.36 / 3 = 0.12 units per step, covered linearly over MoveSpeed
 			// seconds.
-			transform.DOMove(transform.position + GetDirectionVector(newDirect) * (CellSize /3) , MoveSpeed)		
+			transform.DOMove(transform.position + GetDirectionVector(direction) * (CellSize /3) , MoveSpeed)		
 				.SetEase(Ease.Linear).OnComplete(() => {
 					moving = true;
 				});
 		}
 
-        CurrentDirection = newDirect;
+        CurrentDirection = direction;
 
         if (CurrentDirection == MoveDirection.Left)
         {

@@ -155,8 +155,8 @@ public class ManagerController : MonoBehaviour {
     void Awake()
     {
         Instance = this;
-        // Offset that centres the grid on the origin. With 56 cells of 0.12: (3.36, -3.36) / 2 -
-        // (0.06, -0.06) = (1.62, -1.62).
+        // Offset that centres the grid on the origin. With 56 cells of 0.12: (6.72, -6.72) / 2 -
+        // (0.06, -0.06) = (3.30, -3.30).
         Margin = new Vector2(NumCol * BlockSize, -NumRow * BlockSize) / 2 -
                  new Vector2(BlockSize, -BlockSize) / 2;
         GroupBackground.SetActive(false);
@@ -482,14 +482,14 @@ public List<int> arr = new List<int>{23,24,9,10};
     {
         for (int i = 0; i < list.Count; i++)
         {
-            var VARIABLE = list[i];
-            if (VARIABLE == null)
+            var collider = list[i];
+            if (collider == null)
             {
                 list.RemoveAt(i);
                 // Step back so the element moved into slot i is not skipped after the removal.
                 i--;
             }
-            if (VARIABLE == t)
+            if (collider == t)
             {
                 return false;
             }
